@@ -27,7 +27,7 @@ public class Npc : MonoBehaviour
             if (tempRoadTile)
             {
                 if (tempRoadTile.RoadState == RoadStateType.Broken || 
-                (tempRoadTile.RoadState == RoadStateType.Normal && tempRoadTile.CurHealth < 3))
+                (tempRoadTile.RoadState == RoadStateType.Fixed && tempRoadTile.CurHealth < 3))
                 {
                     if (m_npcType == NpcType.Officer)
                     {

@@ -195,7 +195,7 @@ namespace CustomTools
         /// <summary>
         /// Draws 1..100. A chance of 30 gives 30%, 0 never and 100 always.
         /// </summary>
-        public static bool RandomBool(int p_chance)
+        public static bool RandomBool(this int p_chance)
         {
             return UnityEngine.Random.Range(1, 101) <= p_chance;
         }

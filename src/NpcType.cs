@@ -1,0 +1,6 @@
+public enum NpcType
+{
+    Officer,
+    Citizen,
+    Secretary
+}

@@ -1,0 +1,6 @@
+public enum RoadStateType
+{
+    Broken,
+    Normal,
+    Fixed
+}
