@@ -98,7 +98,8 @@ public class GameTests
         Assert.Contains("score 00000100", screen);
         Assert.Contains("score 00000100", Play.Run(host, "wait 0.3", "press Fix"));
 
-        Play.Run(host, "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break");
+        host.Run("wait 0.3");
+        Play.BreakTile(host);
         Play.Until(host, s => MonoInstance<GameManager>.Instance.SecretaryRowNum == 1, 30f);
         Assert.Contains("score 00000300", host.Run("press Fix"));
     }
@@ -160,7 +161,7 @@ public class GameTests
     public void CitizenOnABrokenTileDropsMoneyThatThePlayerPicksUp()
     {
         Host host = Play.Game(49);
-        Play.Run(host, "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3");
+        Play.BreakTile(host);
         string screen = Play.Until(host, s => Play.Money(s).Count > 0, 60f);
         Assert.Contains("score 00000000 | cash 2", screen);
         Assert.Equal((-1.3f, 0f), Play.Money(screen).Single());

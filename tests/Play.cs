@@ -43,11 +43,19 @@ internal static class Play
     }
 
     /// <summary>
+    /// Breaks the intact tile in front: four Break presses, each followed by the 0.3 s lock.
+    /// </summary>
+    public static string BreakTile(Host p_host)
+    {
+        return Run(p_host, "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3");
+    }
+
+    /// <summary>
     /// Breaks the first tile of row 1 and damages the first tile of rows 2 to 4, walking up.
     /// </summary>
     public static string CrackFirstColumn(Host p_host)
     {
-        Run(p_host, "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3", "press Break", "wait 0.3");
+        BreakTile(p_host);
         string screen = null;
         for (int row = 2; row <= 4; row++)
         {
