@@ -123,7 +123,7 @@ public class Player : MonoBehaviour
     {
         // Walks only at full input length. Because GetAxis ramps up, a partial stick or the first
         // frames of a key press (for example 0.5 on x) do not move the player. A normalized
-        // diagonal falls short of 1 by a rounding step, so the test allows Vector2.kEpsilon.
+        // diagonal falls short of 1 by a rounding step, so the comparison allows Vector2.kEpsilon.
         m_isWalking = p_walkDir != Vector2.zero && p_walkDir.magnitude >= 1 - Vector2.kEpsilon;
 
         SetAnimIsWalking(m_isWalking);
