@@ -15,7 +15,7 @@ public class ColorBoxGizmos : MonoBehaviour
         if (m_col != null && m_gizmoOn)
         {
             Gizmos.color = m_color;
-            CTool.DrawGizmosCube(transform.position + m_col.center, Vector3.Scale(transform.localScale, m_col.size), transform.rotation);
+            CTool.DrawGizmosCube(transform.TransformPoint(m_col.center), Vector3.Scale(transform.localScale, m_col.size), transform.rotation);
         }
     }
 }

@@ -12,7 +12,7 @@ public class ColorBoxGizmos2D : MonoBehaviour
         {
             Gizmos.color = m_color;
             // The 2D size becomes a Vector3 with z = 0, so the drawn cube is flat.
-            CTool.DrawGizmosCube(transform.position + (Vector3)m_col.offset, Vector3.Scale(transform.localScale, m_col.size), transform.rotation);
+            CTool.DrawGizmosCube(transform.TransformPoint(m_col.offset), Vector3.Scale(transform.localScale, m_col.size), transform.rotation);
         }
     }
 }

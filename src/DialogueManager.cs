@@ -35,6 +35,11 @@ public class DialogueManager : MonoInstance<DialogueManager>
 
 	public void NextDialogue()
 	{
+		if (!m_isTypeWriterDone)
+		{
+			EndTypeWriterDialogue();
+			return;
+		}
 		m_dialogueIndex = m_dialogueList[m_dialogueIndex].NextIndex;
 		if (m_dialogueIndex < m_dialogueList.Count && m_dialogueIndex >= 0)
 		{

@@ -150,8 +150,11 @@ public class Npc : MonoBehaviour
                 this.gameObject.SetActive(false);
                 m_pathIndex = 0;
 
-                m_rowNumber = 0;
-                MonoInstance<GameManager>.Instance.SecretaryRowNum = m_rowNumber;
+                if (m_npcType == NpcType.Secretary)
+                {
+                    m_rowNumber = 0;
+                    MonoInstance<GameManager>.Instance.SecretaryRowNum = m_rowNumber;
+                }
             }
         }
     }

@@ -46,6 +46,7 @@ public class CustomToolsTests
 
         GameObject flat = new GameObject("Flat");
         flat.transform.position = new Vector3(5f, 5f, 0f);
+        flat.transform.localScale = new Vector3(2f, 2f, 1f);
         BoxCollider2D collider2D = flat.AddComponent<BoxCollider2D>();
         collider2D.offset = new Vector2(0f, 1f);
         Host.Set(flat.AddComponent<ColorBoxGizmos2D>(), "m_col", collider2D);
@@ -59,10 +60,10 @@ public class CustomToolsTests
 
         Assert.Equal(2, Gizmos.cubes.Count);
         Matrix4x4 matrix = Gizmos.cubes[0].matrix;
-        Assert.Equal(new[] { 1.5f, 2f, 0f, 2f, -3f, 0f }, new[] { matrix.m03, matrix.m13, matrix.m00, matrix.m10, matrix.m01, matrix.m11 }, new FloatNear());
+        Assert.Equal(new[] { 1f, 3f, 0f, 2f, -3f, 0f }, new[] { matrix.m03, matrix.m13, matrix.m00, matrix.m10, matrix.m01, matrix.m11 }, new FloatNear());
         Assert.Equal(red, Gizmos.cubes[0].color);
         matrix = Gizmos.cubes[1].matrix;
-        Assert.Equal(new[] { 5f, 6f, 1f, 1f, 0f }, new[] { matrix.m03, matrix.m13, matrix.m00, matrix.m11, matrix.m22 }, new FloatNear());
+        Assert.Equal(new[] { 5f, 7f, 2f, 2f, 0f }, new[] { matrix.m03, matrix.m13, matrix.m00, matrix.m11, matrix.m22 }, new FloatNear());
         Assert.Equal(Color.white, Gizmos.cubes[1].color);
         Assert.Equal(Matrix4x4.identity, Gizmos.matrix);
     }

@@ -45,9 +45,10 @@ public class GameTests
         Assert.Equal("dialogue [Chief] The r", Play.Line(host.Run("wait 1"), "dialogue"));
         Assert.Equal("dialogue [Chief] The roads are cracking all over town.", Play.Line(host.Run("wait 7"), "dialogue"));
         Assert.Equal("dialogue [Worker] I have", Play.Line(Play.Run(host, "press Fix", "wait 1.2"), "dialogue"));
+        Assert.Equal("dialogue [Worker] I have my hammer and my patch kit.", Play.Line(host.Run("press Fix"), "dialogue"));
         Assert.Equal("dialogue [Chief] ", Play.Line(host.Run("press Fix"), "dialogue"));
         Assert.True(MonoInstance<GameManager>.Instance.CutsceneOn);
-        string screen = host.Run("press Fix");
+        string screen = Play.Run(host, "press Fix", "press Fix");
         Assert.Contains("up: Timer, Score, Cash\ntimer 180 | score 00000000 | cash 3", screen);
         Assert.False(MonoInstance<GameManager>.Instance.CutsceneOn);
     }
@@ -102,6 +103,19 @@ public class GameTests
         Play.BreakTile(host);
         Play.Until(host, s => MonoInstance<GameManager>.Instance.SecretaryRowNum == 1, 30f);
         Assert.Contains("score 00000300", host.Run("press Fix"));
+
+        // Another NPC leaving the road keeps the secretary's row.
+        int rowBefore = 0;
+        Dictionary<string, (float x, float y)> npcsBefore = Play.Npcs(host.Screen());
+        Play.Until(host, s =>
+        {
+            Dictionary<string, (float x, float y)> npcs = Play.Npcs(s);
+            bool otherLeft = rowBefore != 0 && npcs.ContainsKey("Secretary 1") && npcsBefore.Keys.Any(n => !n.StartsWith("Secretary") && !npcs.ContainsKey(n));
+            npcsBefore = npcs;
+            rowBefore = MonoInstance<GameManager>.Instance.SecretaryRowNum;
+            return otherLeft;
+        }, 120f);
+        Assert.NotEqual(0, MonoInstance<GameManager>.Instance.SecretaryRowNum);
     }
 
     [Fact]

@@ -33,12 +33,13 @@ internal static class Play
     }
 
     /// <summary>
-    /// From the title screen through the opening dialogue, until the controls are free.
+    /// From the title screen through the opening dialogue (a press completes each line, the next
+    /// advances), until the controls are free.
     /// </summary>
     public static Host Game(int p_seed = 1)
     {
         Host host = Menu(p_seed);
-        Assert.Contains("up: Timer, Score, Cash", Run(host, "click ExitTitleScreen", "click PlayGame", "press Fix", "press Fix", "press Fix", "wait 0.3"));
+        Assert.Contains("up: Timer, Score, Cash", Run(host, "click ExitTitleScreen", "click PlayGame", "press Fix", "press Fix", "press Fix", "press Fix", "press Fix", "press Fix", "wait 0.3"));
         return host;
     }
 

@@ -203,6 +203,11 @@ namespace UnityEngine
         public Quaternion rotation { get; set; } = Quaternion.identity;
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
+        public Vector3 TransformPoint(Vector3 p_localPoint)
+        {
+            return position + rotation * Vector3.Scale(localScale, p_localPoint);
+        }
+
         public Vector3 position
         {
             get { return m_parent ? m_parent.position + m_localPosition : m_localPosition; }
