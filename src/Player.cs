@@ -174,9 +174,9 @@ public class Player : MonoBehaviour
         {
             if (m_tileTarget)
             {
-                float curRoadTileDist = Vector2.Distance(m_tileTarget.position, (Vector2)m_interactRayOrigin.position + m_curFaceDir * m_interactRayLength);
-                float curChosenRoadTileDist = Vector2.Distance(hits[i].transform.position, (Vector2)m_interactRayOrigin.position + m_curFaceDir * m_interactRayLength);
-                m_tileTarget = curRoadTileDist <= curChosenRoadTileDist ? m_tileTarget : hits[i].transform;
+                float curTargetDist = Vector2.Distance(m_tileTarget.position, (Vector2)m_interactRayOrigin.position + m_curFaceDir * m_interactRayLength);
+                float curHitDist = Vector2.Distance(hits[i].transform.position, (Vector2)m_interactRayOrigin.position + m_curFaceDir * m_interactRayLength);
+                m_tileTarget = curTargetDist <= curHitDist ? m_tileTarget : hits[i].transform;
                 continue;
             }
             m_tileTarget = hits[i].transform;

@@ -18,8 +18,8 @@ namespace CustomTools
             // The previous matrix is restored afterwards, so gizmos drawn later are not
             // transformed by this box.
             Matrix4x4 oldGizmoMatrix = Gizmos.matrix;
-            Matrix4x4 rTranslation = Matrix4x4.TRS(p_position, p_rotation, p_scale);
-            Gizmos.matrix *= rTranslation;
+            Matrix4x4 boxMatrix = Matrix4x4.TRS(p_position, p_rotation, p_scale);
+            Gizmos.matrix *= boxMatrix;
 
             // A unit cube at the origin becomes the requested box through the TRS matrix.
             Gizmos.DrawCube(Vector3.zero, Vector3.one);
@@ -218,8 +218,8 @@ namespace CustomTools
             Vector3 targetDir = GetDirection(p_targetToRotate, p_targetToFace);
             // p_offset corrects sprites whose art does not face +x; the rotation advances at most
             // p_rotateSpeed degrees per second.
-            float angleToMouse = Mathf.Atan2(targetDir.y, targetDir.x) * Mathf.Rad2Deg - p_offset;
-            p_targetToRotate.rotation = Quaternion.RotateTowards(p_targetToRotate.rotation, Quaternion.AngleAxis(angleToMouse, Vector3.forward), p_rotateSpeed * Time.deltaTime);
+            float angleToTarget = Mathf.Atan2(targetDir.y, targetDir.x) * Mathf.Rad2Deg - p_offset;
+            p_targetToRotate.rotation = Quaternion.RotateTowards(p_targetToRotate.rotation, Quaternion.AngleAxis(angleToTarget, Vector3.forward), p_rotateSpeed * Time.deltaTime);
         }
 
         public static void LookAtTarget(Transform p_targetToRotate, Transform p_targetToFace, float p_rotateSpeed)
@@ -266,9 +266,9 @@ namespace CustomTools
         /// Waits in scaled time. The action never runs if the coroutine is stopped or its owner is
         /// disabled first.
         /// </summary>
-        public static IEnumerator DelayActionCour(Action p_action, float m_delay)
+        public static IEnumerator DelayActionCour(Action p_action, float p_delay)
         {
-            yield return new WaitForSeconds(m_delay);
+            yield return new WaitForSeconds(p_delay);
             p_action();
         }
     }
