@@ -104,11 +104,9 @@ public class DialogueManager : MonoInstance<DialogueManager>
 	
 	private IEnumerator TypewriterCor(TextMeshProUGUI p_dialogueText, string p_fullDialogueText)
 	{
-		string tempDialogueText = string.Empty;
 		for (int i = 0; i <= p_fullDialogueText.Length; i++) // Uses i <= Dialogue.Length b/c need to include full string's length
 		{
-			tempDialogueText = p_fullDialogueText.Substring(0, i) + "<color=#0000>" + p_fullDialogueText.Substring(i) + "</color>"; // To assign to p_dialogueText.text
-			p_dialogueText.text = tempDialogueText;
+			p_dialogueText.text = p_fullDialogueText.Substring(0, i) + "<color=#0000>" + p_fullDialogueText.Substring(i) + "</color>";
 			yield return new WaitForSeconds(1f / m_typeWriterPerSec);
 		}
 		EndTypeWriterDialogue();

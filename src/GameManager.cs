@@ -64,9 +64,9 @@ public class GameManager : MonoInstance<GameManager>
     public void StartGame()
     {
         m_cutsceneOn = false;
-        m_timerCanvasGObj.gameObject.SetActive(true);
-        m_scoreCanvasGObj.gameObject.SetActive(true);
-        m_cashCanvasGObj.gameObject.SetActive(true);
+        m_timerCanvasGObj.SetActive(true);
+        m_scoreCanvasGObj.SetActive(true);
+        m_cashCanvasGObj.SetActive(true);
     }
 
     public void AddScore(int p_roadTileRowNum)

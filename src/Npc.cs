@@ -49,7 +49,7 @@ public class Npc : MonoBehaviour
 
                 if (tempRoadTile.RoadState == RoadStateType.Broken && m_npcType == NpcType.Citizen && 10.RandomBool())
                 {
-                    GameObject tempMoneyGObj = MonoInstance<NpcManager>.Instance.MoneyGObjList.Where(m => m.gameObject.activeSelf == false).FirstOrDefault();
+                    GameObject tempMoneyGObj = MonoInstance<NpcManager>.Instance.MoneyGObjList.Where(m => m.activeSelf == false).FirstOrDefault();
                     if (tempMoneyGObj)
                     {
                         tempMoneyGObj.transform.position = this.transform.position;

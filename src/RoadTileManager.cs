@@ -16,11 +16,11 @@ public class RoadTileManager : MonoInstance<RoadTileManager>
         if (m_roadTileTarget)
         {
             m_targetHighlight.transform.position = m_roadTileTarget.transform.position;
-            m_targetHighlight.gameObject.SetActive(true);
+            m_targetHighlight.SetActive(true);
         }
         else
         {
-            m_targetHighlight.gameObject.SetActive(false);
+            m_targetHighlight.SetActive(false);
         }
     }
 }

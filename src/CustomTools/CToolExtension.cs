@@ -204,8 +204,7 @@ namespace CustomTools
         {
             System.Random rnd = new System.Random();
             // Returns a new shuffled list. The caller's list is left in its original order.
-            p_list = p_list.OrderBy(item => rnd.Next()).ToList();
-            return p_list;
+            return p_list.OrderBy(item => rnd.Next()).ToList();
         }
 
         #endregion

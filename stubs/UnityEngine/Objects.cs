@@ -82,7 +82,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get { return m_activeSelf; } }
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
         internal override bool IsDestroyed { get { return m_destroyed; } }
 
         /// <summary>
