@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game's jobs, played through the example's scenes with typed commands.
+/// The game's play, run through the example's scenes with typed commands.
 /// </summary>
 public class GameTests
 {
